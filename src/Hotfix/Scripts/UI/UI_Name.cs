@@ -1,0 +1,8 @@
+namespace UI
+{
+    public enum UI_Name
+    {
+        Node,
+        Com_Loading,
+    }
+}
