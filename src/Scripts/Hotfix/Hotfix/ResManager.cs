@@ -22,6 +22,10 @@ namespace Hotfix {
             _package = YooAssets.GetPackage(Config.PackageName);
         }
 
+        public T GetSync<T>(string r_fullPath) where T : UnityEngine.Object {
+            AssetHandle handle = _package.LoadAssetSync<T>(r_fullPath);
+            return handle.AssetObject as T;
+        }
         public void GetAsync<T>(string r_fullPath, Action<T> r_back) where T : UnityEngine.Object {
             StartCoroutine(LoadResourcesAsync<T>(r_fullPath ,r_back));
         }
