@@ -316,6 +316,10 @@ namespace Hotfix {
             for (int index = 0; index < m_transUIParentArray.Length; index++)
             {
                 Transform parent = m_transUIParentArray[index];
+                if (parent == null)
+                {
+                    continue;
+                }
                 int cCount = parent.childCount;
                 if (cCount > 0)
                 {
