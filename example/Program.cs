@@ -26,13 +26,7 @@ namespace Example
             ResourcePackage package = YooAssets.CreatePackage(Config.PackageName);
             foreach (UI_Name name in Enum.GetValues(typeof(UI_Name)))
             {
-                UIConfigureInfo info;
-                if (UIConfigure.ReadInfo(name, out info))
-                {
-                    GameObject ui = new GameObject(name.ToString(), typeof(RectTransform), typeof(UIBase));
-                    new GameObject("body", typeof(RectTransform)).transform.SetParent(ui.transform);
-                    package.AddAsset(info.m_resourcePath, ui);
-                }
+                PutUIPrefab(name, typeof(UIBase));
             }
             GameObject box = new GameObject("UIMessageBox", typeof(RectTransform), typeof(UIMessageBox));
             Transform body = box.transform.CreateEmptyChild("body");
@@ -42,6 +36,19 @@ namespace Example
             ok.CreateEmptyChild("text").gameObject.AddComponent<Text>();
             body.CreateEmptyChild("cancel").gameObject.AddComponent<Button>();
             package.AddAsset(UIManager.PrafebPath + "Common/UIMessageBox", box);
+        }
+        /// <summary>
+        /// 放入UI的占位预制体：挂r_uiType组件，带"body"子节点
+        /// </summary>
+        public static void PutUIPrefab(UI_Name r_name, Type r_uiType)
+        {
+            UIConfigureInfo info;
+            if (UIConfigure.ReadInfo(r_name, out info))
+            {
+                GameObject ui = new GameObject(r_name.ToString(), typeof(RectTransform), r_uiType);
+                new GameObject("body", typeof(RectTransform)).transform.SetParent(ui.transform);
+                YooAssets.GetPackage(Config.PackageName).AddAsset(info.m_resourcePath, ui);
+            }
         }
         /// <summary>
         /// 场景里的UI根节点：相机、画布及三个挂点，运行第一帧

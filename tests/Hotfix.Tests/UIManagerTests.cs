@@ -23,9 +23,7 @@ namespace Hotfix.Tests
 
         public UIManagerTests()
         {
-            GameObject node = new GameObject("Node", typeof(RectTransform), typeof(CountingUI));
-            new GameObject("body", typeof(RectTransform)).transform.SetParent(node.transform);
-            YooAssets.GetPackage(Config.PackageName).AddAsset(UIManager.PrafebPath + "Node", node);
+            Program.PutUIPrefab(UI_Name.Node, typeof(CountingUI));
             m_normal = m_manager.GetUIParent(UIParentType.NORMAL);
             m_dialog = m_manager.GetUIParent(UIParentType.DIALOG);
         }
