@@ -64,12 +64,19 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string r_name) : base("The object of type 'GameObject' has been destroyed: " + r_name) { }
+    }
+
     public class GameObject : Object
     {
         internal List<Component> m_components = new List<Component>();
         public Transform transform { get; private set; }
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get; private set; } = true;
+        private bool m_active = true;
+        // 读取已销毁的对象会抛出异常
+        public bool activeSelf { get { return m_destroyed ? throw new MissingReferenceException(name) : m_active; } }
 
         public GameObject(string r_name = "New Game Object", params Type[] r_components)
         {
@@ -81,7 +88,7 @@ namespace UnityEngine
                 AddComponent(type);
             }
         }
-        public void SetActive(bool r_active) { activeSelf = r_active; }
+        public void SetActive(bool r_active) { m_active = r_active; }
         public T GetComponent<T>() { return m_components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>()
         {

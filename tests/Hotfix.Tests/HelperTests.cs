@@ -108,6 +108,10 @@ namespace Hotfix.Tests
             Assert.Equal("一万二千三百四十五", 12345.NumberToFont(false));
             Assert.Equal("一十二万三千四百五十六", 123456.NumberToFont(false));
             Assert.Equal("两", 2.NumberToFont(true));
+            Assert.Equal("一百零一", 101.NumberToFont(false));
+            Assert.Equal("一十万", 100000.NumberToFont(false));
+            Assert.Equal("一百万零一十", 1000010.NumberToFont(false));
+            Assert.Equal("一百万一千", 1001000.NumberToFont(false));
             Assert.Equal(new Vector3(1, 2.5f, -3), Helper.StringToPosition("1,2.5,-3"));
             Assert.Equal("ab", Helper.StringIdentify("a\U0001F600b"));
 

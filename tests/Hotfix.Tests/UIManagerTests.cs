@@ -78,11 +78,13 @@ namespace Hotfix.Tests
         [Fact]
         public void ShowUIAsyncCallsBackAfterLoad()
         {
-            CountingUI loaded = null;
+            CountingUI loaded = null, twice = null;
             m_manager.ShowUIAsync<CountingUI>(UI_Name.Node, r_ui => loaded = r_ui);
+            m_manager.ShowUIAsync<CountingUI>(UI_Name.Node, r_ui => twice = r_ui);
             Assert.Null(loaded);
             PlayerLoop.RunFrame();
             Assert.Same(m_normal, loaded.transform.parent);
+            Assert.Same(loaded, twice);
             Assert.Equal(1, loaded.m_inits);
 
             CountingUI again = null;
@@ -124,6 +126,8 @@ namespace Hotfix.Tests
             PlayerLoop.RunFrame();
             Assert.Equal(0, m_normal.childCount + m_dialog.childCount);
             Assert.Null(m_manager.GetUI(UI_Name.Com_Loading));
+            m_manager.ShowMessageBox("again", null);
+            Assert.Equal("again", Box(0).FindChildComponent<Text>("text").GetTextValue());
         }
 
         [Fact]

@@ -550,12 +550,15 @@ namespace Hotfix
             string[] numberlist = new string[] { "一", "二", "三", "四", "五", "六", "七", "八", "九", "十" };
             string[] nlist = new string[] { "十", "百", "千", "万" };
             string str = "";
+            // 中间的零读一个“零”，万位是零时仍要读“万”
+            bool zero = false;
             while (result.Count > 1)
             {
                 int a = ToInt(result[0], 0);
                 if (a > 0)
                 {
-                    string function = numberlist[a - 1];
+                    string function = (zero ? "零" : "") + numberlist[a - 1];
+                    zero = false;
                     // 因为 nlist 只有 4 个元素，所以 index 最多为 3
                     int index = result.Count - 2;
                     if (index >= nlist.Length)
@@ -564,6 +567,16 @@ namespace Hotfix
                     }
                     str += function + nlist[index];
                 }
+                else if (result.Count == 5)
+                {
+                    // 万位是零：补读“万”，其前的零不读
+                    str += nlist[3];
+                    zero = false;
+                }
+                else
+                {
+                    zero = true;
+                }
                 result.RemoveAt(0);
             }
             if (result.Count > 0)
@@ -571,7 +584,7 @@ namespace Hotfix
                 int a = ToInt(result[0], 0);
                 if (a > 0 && a <= numberlist.Length)
                 {
-                    str += numberlist[a - 1];
+                    str += (zero ? "零" : "") + numberlist[a - 1];
                 }
             }
             if (twoChanged)

@@ -241,6 +241,12 @@ namespace Hotfix {
             ResManager.Instance.GetAsync<GameObject>(info.m_resourcePath, r_load =>
             {
 
+                // 加载期间已被创建，复用
+                if (m_vUIList.ContainsKey(uiName))
+                {
+                    ShowUIAsync(uiName, r_Completed);
+                    return;
+                }
                 if (r_load)
                 {
                     UIBase ret = GameObject.Instantiate<GameObject>(r_load).GetComponent<UIBase>();
@@ -335,6 +341,7 @@ namespace Hotfix {
                 }
             }
             m_vUIList.Clear();
+            _msgBoxList.Clear();
         }
         /// <summary>
         /// 获取ui
