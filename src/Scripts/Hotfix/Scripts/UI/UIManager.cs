@@ -57,11 +57,11 @@ namespace Hotfix {
             int mask = GameConfig.IPHONE_fringeMask;
             if (mScreenOri == ScreenOrientation.LandscapeRight) {
 
-                rect.offsetMin = new Vector2(20, 0);
+                rect.offsetMin = new Vector2(fringeNor, 0);
                 rect.offsetMax = new Vector2(-mask, 0);
             } else if (mScreenOri == ScreenOrientation.LandscapeLeft) {
                 rect.offsetMin = new Vector2(mask, 0);
-                rect.offsetMax = new Vector2(-20, 0);
+                rect.offsetMax = new Vector2(-fringeNor, 0);
             } else {
                 rect.offsetMin = Vector2.zero;
                 rect.offsetMax = Vector2.zero;
@@ -219,7 +219,7 @@ namespace Hotfix {
                     InitUI(r_type, info.m_parentType, m_vUIList[r_type]);
                     if (r_Completed != null)
                     {
-                        r_Completed((m_vUIList[r_type] as TUI));
+                        r_Completed(m_vUIList[r_type] as TUI);
                     }
                 }
                 else
@@ -234,7 +234,6 @@ namespace Hotfix {
                     r_Completed(null);
                 }
             }
-            return;
         }
         private void CreatePoolUnitAsync<TUI>(UI_Name uiName, UIConfigureInfo info, System.Action<TUI> r_Completed) where TUI : UIBase
         {
@@ -257,12 +256,11 @@ namespace Hotfix {
                         ret.OnInit();
                         if (r_Completed != null)
                         {
-                            r_Completed((ret as TUI));
+                            r_Completed(ret as TUI);
                         }
                     }
                 }
             });
-            return;
         }
         /// <summary>
         ///隐藏ui
