@@ -541,11 +541,11 @@ namespace Hotfix
                 UnityEngine.Debug.Log("数字太大了");
                 return null;
             }
-            string realR_value = r_self.ToString();
+            string numberStr = r_self.ToString();
             List<string> result = new List<string>();
-            for (int i = 0; i < realR_value.Length; ++i)
+            for (int i = 0; i < numberStr.Length; ++i)
             {
-                result.Add(realR_value.Substring(i, 1));
+                result.Add(numberStr.Substring(i, 1));
             }
             string[] numberlist = new string[] { "一", "二", "三", "四", "五", "六", "七", "八", "九", "十" };
             string[] nlist = new string[] { "十", "百", "千", "万" };
@@ -557,7 +557,7 @@ namespace Hotfix
                 int a = ToInt(result[0], 0);
                 if (a > 0)
                 {
-                    string function = (zero ? "零" : "") + numberlist[a - 1];
+                    string digit = (zero ? "零" : "") + numberlist[a - 1];
                     zero = false;
                     // 因为 nlist 只有 4 个元素，所以 index 最多为 3
                     int index = result.Count - 2;
@@ -565,7 +565,7 @@ namespace Hotfix
                     {
                         index -= nlist.Length;
                     }
-                    str += function + nlist[index];
+                    str += digit + nlist[index];
                 }
                 else if (result.Count == 5)
                 {

@@ -31,7 +31,6 @@ namespace Hotfix {
         }
         IEnumerator LoadResourcesAsync<T>(string r_fullPath, Action<T> r_back) where T : UnityEngine.Object {
       
-            ResourcesPoolKey key = new ResourcesPoolKey(r_fullPath + "_" + typeof(T).ToString());
             AssetHandle handle = _package.LoadAssetAsync<T>(r_fullPath);
             yield return handle;
             T asset = handle.AssetObject as T;
